@@ -1,0 +1,15 @@
+namespace Engine
+{
+    public class Corpus
+    {
+        /// <summary>
+        /// Always returns a new empty object; the name is ignored.
+        /// </summary>
+        public CorpusObject get(string name)
+        {
+            return new CorpusObject();
+
+        } // get
+
+    } // Corpus
+}
