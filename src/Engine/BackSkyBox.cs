@@ -152,7 +152,7 @@ namespace Engine
             base.setTransform(worldMatrix, rp);
             // Skips setting shader state until the texture finishes loading; renderGL makes the
             // same check so nothing is drawn with stale uniforms.
-            if (m_hasTexture && !m_backTexture.loaded)
+            if (m_hasTexture && !m_backTexture.m_loaded)
             {
                 return;
             }
@@ -220,7 +220,7 @@ namespace Engine
             vtm.aTextureCoord.set(m_textureCoordBuffer);
 
             OpenTK.Graphics.ES30.GL.BindBuffer(OpenTK.Graphics.ES30.BufferTarget.ElementArrayBuffer, m_indexBuffer);
-            OpenTK.Graphics.ES30.GL.DrawElements(OpenTK.Graphics.ES30.BeginMode.Triangles, c_indices.Length, OpenTK.Graphics.ES30.DrawElementsType.UnsignedShort,(IntPtr) 0);
+            OpenTK.Graphics.ES30.GL.DrawElements(OpenTK.Graphics.ES30.PrimitiveType.Triangles, c_indices.Length, OpenTK.Graphics.ES30.DrawElementsType.UnsignedShort,(IntPtr) 0);
 
             OpenTK.Graphics.ES30.GL.DepthMask(true);
         } // render

@@ -202,9 +202,9 @@ namespace Engine
 				    Col4 hiliteTextCol,
 				    FontDef fontDef,
 				    string text,
-				    string textLineOne,
-				    string textLineTwo,
-				    string textBelow)
+				    string textLineOne = null,
+				    string textLineTwo = null,
+				    string textBelow = null)
 		{
 			m_textCol = textColor;
 			m_hiliteTextCol = hiliteTextCol;

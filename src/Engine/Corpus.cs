@@ -1,5 +1,10 @@
 namespace Engine
 {
+    // base of the objects a corpus holds
+    public class CorpusObject
+    {
+    }
+
     public class Corpus
     {
         /// <summary>

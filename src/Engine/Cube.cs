@@ -140,7 +140,7 @@ namespace Engine
         {
             base.setTransform(worldMatrix, rp);
             // Untextured cubes are always set up; textured ones wait until the texture has loaded.
-            if (m_hasTexture && !m_texture.loaded)
+            if (m_hasTexture && !m_texture.m_loaded)
             {
                 return;
             }
@@ -209,7 +209,7 @@ namespace Engine
             OpenTK.Graphics.ES30.GL.BindBuffer(OpenTK.Graphics.ES30.BufferTarget.ElementArrayBuffer, m_indexBuffer);
             // 36 indices, i.e. 12 triangles, read as unsigned shorts from the start of the bound
             // index buffer.
-            OpenTK.Graphics.ES30.GL.DrawElements(OpenTK.Graphics.ES30.BeginMode.Triangles, c_indices.Length, OpenTK.Graphics.ES30.DrawElementsType.UnsignedShort, (IntPtr)0);
+            OpenTK.Graphics.ES30.GL.DrawElements(OpenTK.Graphics.ES30.PrimitiveType.Triangles, c_indices.Length, OpenTK.Graphics.ES30.DrawElementsType.UnsignedShort, (IntPtr)0);
 
         } // render
     } // Cube

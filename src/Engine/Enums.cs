@@ -41,6 +41,14 @@ namespace Engine
         lineStrip = 1,
     }
 
+    /// <summary>
+    /// Key codes as InputMgr passes them on, the OpenTK.Input.Key values.
+    /// </summary>
+    public enum keyCodes
+    {
+        Tab = OpenTK.Input.Key.Tab,
+    }
+
     public enum keyEventEnum
     {
         down = 0,

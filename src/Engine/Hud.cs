@@ -138,7 +138,7 @@ namespace Engine
 
             GL.BindBuffer(BufferTarget.ElementArrayBuffer, m_indexBuffer);
             // The count is the number of indices, not vertices.
-            GL.DrawElements(BeginMode.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
+            GL.DrawElements(PrimitiveType.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
 
             GL.Disable(EnableCap.Blend);
             GL.Enable(EnableCap.DepthTest);
@@ -352,6 +352,13 @@ namespace Engine
         private float transY(float oy, float cv, float sv, float lx, float ly)
         {
             return oy + ly * cv + lx * sv;
+        }
+
+        public void immFillCircle(float ex, float ey, float r, int sides, Col4 col)
+        {
+            startColorDraw(hudDrawEnum.triangle);
+            addFillCircle(ex, ey, r, col, sides);
+            renderColorList();
         }
 
         public void addFillCircle(float ex, float ey, float r, Col4 col, int sides)
@@ -750,7 +757,7 @@ namespace Engine
 
             GL.BindBuffer(BufferTarget.ElementArrayBuffer, m_indexBuffer);
 
-            GL.DrawElements(BeginMode.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
+            GL.DrawElements(PrimitiveType.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
 
             GL.Disable(EnableCap.Blend);
             GL.Enable(EnableCap.DepthTest);

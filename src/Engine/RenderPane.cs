@@ -74,7 +74,7 @@ namespace Engine
 			GL.BindFramebuffer (FramebufferTarget.Framebuffer, m_frameBuffer);
 			m_frameTexture = GL.GenTexture ();
 			GL.BindTexture (TextureTarget.Texture2D, m_frameTexture);
-			GL.TexImage2D (TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, m_viewRect.w, m_viewRect.h, 0, PixelFormat.Rgba, PixelType.UnsignedByte, System.IntPtr.Zero);
+			GL.TexImage2D (TextureTarget2d.Texture2D, 0, TextureComponentCount.Rgba, m_viewRect.w, m_viewRect.h, 0, PixelFormat.Rgba, PixelType.UnsignedByte, System.IntPtr.Zero);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureWrapS, (int) TextureWrapMode.ClampToEdge);

@@ -2057,7 +2057,7 @@ namespace Game
                 m_settingButtons.leftMouseButtonDown(mx, my, bShiftDown);
                 return;
             }
-            CntlButton cb = m_viewControls.leftMouseButtonDown(mx, my, bShiftDown);
+            Cntl cb = m_viewControls.leftMouseButtonDown(mx, my, bShiftDown);
             // If no button was hit, the click earns a quarter of a second's production
             if (cb != null)
             {
