@@ -497,13 +497,15 @@ namespace Engine
 			{
 				// Earliest control in the list wins when controls overlap, although later ones are
 				// drawn on top.
-				m_selectedControl = m_controls[i].leftMouseButtonDown(mx, my, bShiftDown);
-				if (m_selectedControl != null)
+				Cntl hit = m_controls[i].leftMouseButtonDown(mx, my, bShiftDown);
+				if (hit != null)
 				{
-					// success
+					// success: the child that took the press keeps the selection, so hold and up
+					// go through it and a hidden group cannot keep it
+					m_selectedControl = m_controls[i];
 					// remove pop control, if not us
 					clearPopups();
-					return m_selectedControl;
+					return hit;
 				}
 			}
 			// remove pop control

@@ -70,8 +70,7 @@ namespace Engine
             m_hudWidth = Eng.m_viewportWidth;
             m_hudHeight = Eng.m_viewportHeight;
 
-            // The shaders receive the screen size as set at construction; a later viewport change
-            // does not update it.
+            // The shaders receive the HUD size at each draw, so a resize or clip moves with it.
             m_screenDim = new Vec2(m_hudWidth, m_hudHeight);
         }
 
@@ -125,6 +124,7 @@ namespace Engine
         public void renderColorBuffer()
         {
             HudColMaterial shader = (HudColMaterial)Eng.m_renderMgr.m_shaderMgr.m_hudColMaterial.UseShader();
+            m_screenDim = new Vec2(m_hudWidth, m_hudHeight);
             shader.uScreenDim.set(ref m_screenDim);
             // Culling is turned off because the shapes do not all use the same winding.
             GL.Disable(EnableCap.CullFace);
@@ -738,6 +738,7 @@ namespace Engine
         {
             HudTexMaterial shader = (HudTexMaterial)Eng.m_renderMgr.m_shaderMgr.m_hudTexMaterial.UseShader();
 
+            m_screenDim = new Vec2(m_hudWidth, m_hudHeight);
             shader.uScreenDim.set(ref m_screenDim);
             // The sampler reads texture unit 0, which is the unit bound below.
             shader.uSampler.set(0);

@@ -17,7 +17,8 @@ namespace Engine.Sprites
         public Texture m_texture;
         public int fontHeight;          // line height in pixels
         int m_cellWidth;
-        int m_pad;                      // room left of the pen for overhanging glyphs
+        int m_rowHeight;
+        int m_pad;                      // room around each cell for overhanging glyphs
         float[] m_advance;
 
         public SpriteFont(string name, float pixelSize, TextStyle style)
@@ -43,8 +44,9 @@ namespace Engine.Sprites
                 }
                 m_pad = fontHeight / 4;
                 m_cellWidth = (int)Math.Ceiling(maxAdvance) + m_pad * 2;
+                m_rowHeight = fontHeight + m_pad;
                 int rows = (count + c_columns - 1) / c_columns;
-                using (Bitmap sheet = new Bitmap(m_cellWidth * c_columns, fontHeight * rows))
+                using (Bitmap sheet = new Bitmap(m_cellWidth * c_columns, m_rowHeight * rows))
                 {
                     using (Graphics g = Graphics.FromImage(sheet))
                     {
@@ -52,7 +54,7 @@ namespace Engine.Sprites
                         g.TextRenderingHint = TextRenderingHint.AntiAlias;
                         for (int i = 0; i < count; i++)
                         {
-                            g.DrawString(((char)(c_first + i)).ToString(), font, Brushes.White, (i % c_columns) * m_cellWidth + m_pad, (i / c_columns) * fontHeight, format);
+                            g.DrawString(((char)(c_first + i)).ToString(), font, Brushes.White, (i % c_columns) * m_cellWidth + m_pad, (i / c_columns) * m_rowHeight, format);
                         }
                     }
                     m_texture = new Texture(sheet);
@@ -83,7 +85,7 @@ namespace Engine.Sprites
         {
             int i = index(c);
             int tax = (i % c_columns) * m_cellWidth;
-            int tay = (i / c_columns) * fontHeight;
+            int tay = (i / c_columns) * m_rowHeight;
             hud.addSubTexture(anchorEnum.topLeft, (int)Math.Round(x) - m_pad, (int)Math.Round(y), m_cellWidth, fontHeight, m_texture,
                 m_texture.m_width, m_texture.m_height, tax, tay, tax + m_cellWidth, tay + fontHeight);
             return m_advance[i];

@@ -2184,7 +2184,7 @@ namespace Game
             if (c < c_moneyAmounts.Length)
                 outNum = String.Format("{0:.##}", preDigitNum) + " " + c_moneyAmounts[c].name;
             else
-                outNum = String.Format("{0:.##}", preDigitNum) + "E" + c * 3;
+                outNum = String.Format("{0:.##}", preDigitNum) + "E" + zeroes;
             return outNum;
         }
         void updateShipButtonText(int sid)

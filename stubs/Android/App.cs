@@ -55,7 +55,7 @@ namespace Android.Runtime
         public static int WindowWidth { get { return int.Parse(setting("CLUSTER_WIDTH", "540"), CultureInfo.InvariantCulture); } }
         public static int WindowHeight { get { return int.Parse(setting("CLUSTER_HEIGHT", "960"), CultureInfo.InvariantCulture); } }
         public static float Density { get { return float.Parse(setting("CLUSTER_DENSITY", "1.5"), CultureInfo.InvariantCulture); } }
-        public static string AssetsFolder { get { return setting("CLUSTER_ASSETS", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "assets")); } }
+        public static string AssetsFolder { get { return setting("CLUSTER_ASSETS", Path.Combine(Path.GetDirectoryName(typeof(Launcher).Assembly.Location), "assets")); } }
         public static string FilesFolder
         {
             get { return setting("CLUSTER_FILES", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Cluster", "files")); }
