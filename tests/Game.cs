@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using Android.Runtime;
@@ -8,7 +9,9 @@ using Android.Views;
 using Cluster;
 using Engine;
 using Game;
+using OpenTK;
 using OpenTK.Graphics.ES30;
+using OpenTK.Platform.Android;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,7 +43,7 @@ namespace Cluster.Tests
             DateTime limit = DateTime.Now.AddSeconds(60);
             while (s_activity == null || s_activity.m_view.m_engCore == null)
             {
-                if (failure != null) throw new Exception("The game did not start in " + AppDomain.CurrentDomain.FriendlyName, failure);
+                if (failure != null) throw new Exception("The game did not start", failure);
                 if (DateTime.Now > limit) throw new TimeoutException("The game did not start");
                 Thread.Sleep(50);
                 s_activity = ClusterDroid.m_engContext as MainActivity;
@@ -104,6 +107,32 @@ namespace Cluster.Tests
             Tap(r.x + r.w / 2, r.y + r.h / 2);
         }
 
+        // the window resized as a user resizes it
+        public static void Resize(int w, int h)
+        {
+            Run(() => ((GameWindow)typeof(AndroidGameView).GetField("m_window", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s_activity.m_view)).ClientSize = new Size(w, h));
+            for (int i = 0; i < 200 && Run(() => Eng.m_viewportWidth != w || Eng.m_viewportHeight != h); i++)
+            {
+                Thread.Sleep(10);
+            }
+        }
+
+        // what the game prints while the action runs
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try { action(); }
+            finally { Console.SetOut(console); }
+            return printed.ToString();
+        }
+
+        public static void Use(ModeBase mode)
+        {
+            Run(() => Eng.m_game.m_currentMode = mode);
+        }
+
         // private state of the game mode, read and written as its own code does
         public static T Get<T>(string field)
         {
@@ -130,6 +159,22 @@ namespace Cluster.Tests
         public static CntlButton[] BuyAmountButtons { get { return Get<CntlButton[]>("m_buyAmountButtons"); } }
         public static CntlButton[] EventButtons { get { return Get<CntlButton[]>("m_eventButtons"); } }
         public static double Money { get { return Get<double>("m_curMoney"); } }
+        public static double[] Dps { get { return Get<double[]>("m_shipDPS"); } }
+        public static int[] Counts { get { return Get<int[]>("m_shipCounts"); } }
+
+        // money and the time it was last brought up to date, read in one frame
+        public static double[] MoneyAt()
+        {
+            return Run(() => new double[] { Money, Get<long>("m_lastUpdateMS") });
+        }
+
+        // buys a batch of the ship through the buttons, with the money to pay for it
+        public static void Buy(int ship, int batch)
+        {
+            Set("m_curMoney", Money + 1e7);
+            Tap(Array.Find(BuyAmountButtons, b => b.m_id == batch).m_rect);
+            Tap(ShipButtons[ship].m_rect);
+        }
         public static string SavedText { get { return File.ReadAllText(Path.Combine(FilesFolder, "gacldat.dat")); } }
 
         /// <summary>
@@ -185,18 +230,19 @@ namespace Cluster.Tests
             return new int[] { m_pixels[i], m_pixels[i + 1], m_pixels[i + 2] };
         }
 
-        public bool bright(int x, int y)
+        // white or grey at or above the level, where the background is black and dark blue
+        public bool bright(int x, int y, int level = 150)
         {
             int[] c = rgb(x, y);
-            return c[0] > 200 && c[1] > 200 && c[2] > 200;
+            return c[0] > level && c[1] > level && c[2] > level;
         }
 
-        public int countBright(Rect r)
+        public int countBright(Rect r, int level = 150)
         {
             int n = 0;
             for (int y = r.y; y < r.ey; y++)
                 for (int x = r.x; x < r.ex; x++)
-                    if (bright(x, y)) n++;
+                    if (bright(x, y, level)) n++;
             return n;
         }
     }
