@@ -69,9 +69,6 @@ namespace Engine
 
             m_hudWidth = Eng.m_viewportWidth;
             m_hudHeight = Eng.m_viewportHeight;
-
-            // The shaders receive the HUD size at each draw, so a resize or clip moves with it.
-            m_screenDim = new Vec2(m_hudWidth, m_hudHeight);
         }
 
         /// <summary>
@@ -124,6 +121,7 @@ namespace Engine
         public void renderColorBuffer()
         {
             HudColMaterial shader = (HudColMaterial)Eng.m_renderMgr.m_shaderMgr.m_hudColMaterial.UseShader();
+            // The shaders receive the HUD size at each draw, so a resize or clip moves with it.
             m_screenDim = new Vec2(m_hudWidth, m_hudHeight);
             shader.uScreenDim.set(ref m_screenDim);
             // Culling is turned off because the shapes do not all use the same winding.
