@@ -182,6 +182,10 @@ namespace Cluster.Tests
             Assert.True(first.m_selected);
             group.applyKeyEvent(new keyEvent(keyEventEnum.press, 0, 'q', false));
             Assert.Equal(new[] { "q" }, first.m_keys);
+            group.selectControl(second);
+            group.applyKeyEvent(new keyEvent(keyEventEnum.press, 0, 'w', false));
+            Assert.Equal(new[] { false, true }, new[] { first.m_selected, second.m_selected });
+            Assert.Equal(new[] { "w" }, second.m_keys);
 
             CntlButton popUp = new CntlButton(b => { }, 20, 0, 10, 10, Col4.White, Col4.White, Col4.White) { m_popUp = true };
             group.addControl(popUp);
@@ -250,7 +254,7 @@ namespace Cluster.Tests
         }
 
         [Fact]
-        public void HudClosesCirclesAndRings()
+        public void HudClosesShapesAndPlacesFramesAndCentredSubTextures()
         {
             Play.Fresh();
             PanelMode panel = new PanelMode();
@@ -261,6 +265,9 @@ namespace Cluster.Tests
                 Eng.m_renderMgr.m_hud.startColorDraw(hudDrawEnum.triangle);
                 Eng.m_renderMgr.m_hud.addFilledPoly(new float[,] { { 100, 200 }, { 160, 200 }, { 160, 260 }, { 100, 260 } }, Col4.White);
                 Eng.m_renderMgr.m_hud.renderColorList();
+                Eng.m_renderMgr.m_hud.immDrawThickRect(new Rect(400, 200, 60, 60), Col4.White, 3);
+                Texture moon = Eng.m_renderMgr.m_textureMgr.get("gacl/images/objects/moon.png");
+                Eng.m_renderMgr.m_hud.immDrawSubTexture(anchorEnum.center, 100, 400, 40, 40, moon, moon.m_width, moon.m_height, 0, 0, moon.m_width, moon.m_height, Col4.White);
             };
             Play.Use(panel);
             Screen s = Play.Shot();
@@ -269,6 +276,11 @@ namespace Cluster.Tests
             Assert.True(s.bright(300 + 39, 100 - 8) && s.bright(300 + 39, 100 + 8), "ring");
             Assert.False(s.bright(300, 100), "ring's hole");
             Assert.True(s.bright(110, 250) && s.bright(150, 210), "polygon");
+            // the frame's band lies outside the rect on every side
+            Assert.True(s.bright(398, 230) && s.bright(461, 230) && s.bright(430, 198) && s.bright(430, 261), "thick frame");
+            Assert.False(s.bright(457, 230) || s.bright(430, 257), "thick frame's inside");
+            Assert.True(s.bright(100, 385) && s.bright(100, 415), "centred sub-texture");
+            Assert.False(s.bright(100, 425), "below the centred sub-texture");
         }
     }
 }

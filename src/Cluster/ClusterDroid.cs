@@ -131,6 +131,7 @@ namespace Cluster
             try
             {
                 Log.Verbose("MercuryEng", "Loading with default settings");
+                GraphicsMode = OpenTK.Graphics.GraphicsMode.Default;
                 base.CreateFrameBuffer();
                 return;
             }

@@ -149,14 +149,12 @@ namespace Engine
         public void screenPointToRay(int x, int y)
         {
             int rx = (x - m_viewRect.x);
-            // Integer division gives whole steps only: the result is -1, 0 or 1, not a smooth
-            // value from -1 to 1.
-            int mx = rx / (m_viewRect.w / 2) - 1;
+            float mx = rx / (m_viewRect.w / 2.0f) - 1;
 
             int ry = (y - m_viewRect.y);
             // Y is flipped because screen rows grow downward while normalized device Y grows
             // upward.
-            int my = -(ry / (m_viewRect.h / 2) - 1);
+            float my = -(ry / (m_viewRect.h / 2.0f) - 1);
 
             OpenTK.Vector4 near = new OpenTK.Vector4(mx, my, -1.0f, 1.0f);
             OpenTK.Vector4 far = new OpenTK.Vector4(mx, my, 1.0f, 1.0f);

@@ -403,6 +403,8 @@ namespace Engine
 			{
 				m_selectedControl.m_selected = false;
 			}
+			m_selectedControl = con;
+			m_selectedControl.m_selected = true;
 		}
 		// render
 		public override void render()
@@ -438,7 +440,7 @@ namespace Engine
 				if (m_selectedControl == null)
 				{
 					// nothing selected, pick first
-					pick = findNextTabSelectable(0);
+					pick = findNextTabSelectable(-1);
 				}
 				else
 				{

@@ -188,12 +188,11 @@ namespace Engine
             m_posVec.push3(r.ex, r.y, c_hudDepth);
             m_posVec.push3(r.ex, r.ey, c_hudDepth);
             m_posVec.push3(r.x, r.ey, c_hudDepth);
-            // The outer ring is offset by -w on both axes, not grown outward, so the band only has
-            // width w along the top and left.
+            // The outer ring is grown outward by w on every side.
             m_posVec.push3(r.x - w, r.y - w, c_hudDepth);
-            m_posVec.push3(r.ex - w, r.y - w, c_hudDepth);
-            m_posVec.push3(r.ex - w, r.ey - w, c_hudDepth);
-            m_posVec.push3(r.x - w, r.ey - w, c_hudDepth);
+            m_posVec.push3(r.ex + w, r.y - w, c_hudDepth);
+            m_posVec.push3(r.ex + w, r.ey + w, c_hudDepth);
+            m_posVec.push3(r.x - w, r.ey + w, c_hudDepth);
 
             m_colorVec.push4(color.R, color.G, color.B, color.A);
             m_colorVec.push4(color.R, color.G, color.B, color.A);
@@ -544,8 +543,7 @@ namespace Engine
                     break;
                 case anchorEnum.center:
                     x -= ww / 2;
-                    // Unlike addDrawTexture, center moves y down by half the height instead of up.
-                    y += hh / 2;
+                    y -= hh / 2;
                     break;
                 case anchorEnum.topCenter:
                     x -= ww / 2;

@@ -75,7 +75,7 @@ namespace Engine
 			m_frameTexture = GL.GenTexture ();
 			GL.BindTexture (TextureTarget.Texture2D, m_frameTexture);
 			GL.TexImage2D (TextureTarget2d.Texture2D, 0, TextureComponentCount.Rgba, m_viewRect.w, m_viewRect.h, 0, PixelFormat.Rgba, PixelType.UnsignedByte, System.IntPtr.Zero);
-			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
+			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Linear);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Linear);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureWrapS, (int) TextureWrapMode.ClampToEdge);
 			GL.TexParameter (TextureTarget.Texture2D, TextureParameterName.TextureWrapT, (int) TextureWrapMode.ClampToEdge);

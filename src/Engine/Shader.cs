@@ -88,15 +88,18 @@ namespace Engine
 			m_vertShaderSource = Platform.OpSys.GetTextAsset ("shaders/" + m_vertShaderFile);
 			m_fragShaderSource = Platform.OpSys.GetTextAsset ("shaders/" + m_fragShaderFile);
 			m_shaderProgram = GL.CreateProgram ();
-			// On compile failure the program stays unattached and m_validProgram false, so every
-			// later step is skipped and FinalizeShader throws.
+			// On compile failure the shaders and program are deleted and m_validProgram false, so
+			// every later step is skipped and FinalizeShader throws.
 			if (!CompileShader (ShaderType.VertexShader, m_vertShaderSource, out m_vertProgram)) {
 				System.Console.WriteLine ("Failed to compile vertex shader");
+				GL.DeleteProgram (m_shaderProgram);
 				m_validProgram = false;
 				return;
 			}
 			if (!CompileShader (ShaderType.FragmentShader, m_fragShaderSource, out m_fragProgram)) {
 				System.Console.WriteLine ("Failed to compile fragment shader");
+				GL.DeleteShader (m_vertProgram);
+				GL.DeleteProgram (m_shaderProgram);
 				m_validProgram = false;
 				return;
 			}
@@ -219,7 +222,7 @@ namespace Engine
 			int status = 0;
 			GL.GetProgram (prog, All.LinkStatus, out status);
 			if (status == 0) {
-				throw new System.Exception ("Link failed");
+				return false;
 			}
 			return true;
 		}
