@@ -99,13 +99,13 @@ namespace Cluster.Tests
                 Play.Set("m_ppi", 1.0);
                 Play.Set("m_newPpi", 2.0);
                 Play.Call("reset", false);
-                return new object[] { Play.Get<double>("m_ppi"), Play.Get<long>("m_playTime"), Play.Get<long>("m_lastAssend") };
+                return new object[] { Play.Get<double>("m_ppi"), Play.Get<long>("m_playTime"), Play.Get<long>("m_lastAscend") };
             });
             Assert.Equal(new object[] { 3.0, 5000L, 5000L }, ascended);
             object[] reset = Play.Run(() =>
             {
                 Play.Call("reset", true);
-                return new object[] { Play.Get<double>("m_ppi"), Play.Get<long>("m_playTime"), Play.Get<long>("m_lastAssend") };
+                return new object[] { Play.Get<double>("m_ppi"), Play.Get<long>("m_playTime"), Play.Get<long>("m_lastAscend") };
             });
             Assert.Equal(new object[] { 0.0, 0L, -1L }, reset);
         }

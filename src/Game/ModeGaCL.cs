@@ -136,7 +136,7 @@ namespace Game
         int[] m_finalEventInStage;
         int[] m_numEvents;
 
-        // Sthe four button groups
+        // The four button groups
         CntlGroup m_shipControls;
         CntlButton[] m_buyAmountButtons;
         CntlButton m_buyOneButton;
@@ -149,7 +149,7 @@ namespace Game
         long m_writeTime;       // If negative will write again
         long m_lastUpdateMS;
         long m_playTime;
-        long m_lastAssend;
+        long m_lastAscend;
         /// <summary>
         /// Remaining double-income time in milliseconds. update clamps it at 0, and creditAdWatch
         /// caps it at 24 hours.
@@ -218,7 +218,7 @@ namespace Game
         /// Lays out the four tabs across the width: each tab is 20% of the width, with a gap of 20%
         /// of a tab. For example, on a 1000 px screen the tabs start at x = 40, 280, 520 and 760.
         /// </summary>
-        void buidViewControls()
+        void buildViewControls()
         {
             // Geometry
             int buttonWidth = (int)(Eng.m_viewportWidth * 0.2f);
@@ -642,7 +642,7 @@ namespace Game
         void dalreVan(CntlButton but)
         {
             m_settingMode = false;
-            Platform.OpSys.OpenWebPag("www.DalraRo.com");
+            Platform.OpSys.OpenWebPage("www.DalraRo.com");
         }
         void exitSettings(CntlButton but)
         {
@@ -689,24 +689,23 @@ namespace Game
             // The moon angle makes one full turn every c_moonOrbitMS. For example, at 3750 ms into
             // a cycle the angle is a quarter turn.
             float theta = ((float)(m_lastUpdateMS % c_moonOrbitMS)) / (float)c_moonOrbitMS * mut.PI * 2;
-            // sn holds the cosine and sn1 the sine. Both serve as the rotation basis for the moon
-            // extras below.
-            float sn = mut.cos(theta);
-            float sn1 = mut.sin(theta);
+            // The cosine and sine serve as the rotation basis for the moon extras below.
+            float cosTheta = mut.cos(theta);
+            float sinTheta = mut.sin(theta);
 
-            float mcx = sn * mr + cx;
-            float mcy = sn1 * mr + cy;
+            float mcx = cosTheta * mr + cx;
+            float mcy = sinTheta * mr + cy;
 
             float mmr = squareSize2 * 0.03f; // radius of moon
             if (m_renderFeature.Contains("moon_colony"))
             {
-                float gx = mcx + sn * mmr * 0.9f;
-                float gy = mcy + sn1 * mmr * 0.9f;
+                float gx = mcx + cosTheta * mmr * 0.9f;
+                float gy = mcy + sinTheta * mmr * 0.9f;
                 Eng.m_renderMgr.m_hud.addDrawCircle(gx, gy, mmr / 2, Col4.White, 2, 8);
                 // A triangle pointing away from Earth, with its base across the moon's centre.
-                Eng.m_renderMgr.m_hud.addFilledPoly(new float[,] { { mcx + sn * mmr * 2, mcy + sn1 * mmr * 2 }, { mcx + sn1 * mmr * 0.25f, mcy - sn * mmr * 0.25f }, { mcx - sn1 * mmr * 0.25f, mcy + sn * mmr * 0.25f } }, Col4.White);
-                float lgx1 = mcx + sn * mmr * 2;
-                float lgy1 = mcy + sn1 * mmr * 2;
+                Eng.m_renderMgr.m_hud.addFilledPoly(new float[,] { { mcx + cosTheta * mmr * 2, mcy + sinTheta * mmr * 2 }, { mcx + sinTheta * mmr * 0.25f, mcy - cosTheta * mmr * 0.25f }, { mcx - sinTheta * mmr * 0.25f, mcy + cosTheta * mmr * 0.25f } }, Col4.White);
+                float lgx1 = mcx + cosTheta * mmr * 2;
+                float lgy1 = mcy + sinTheta * mmr * 2;
                 float rr1 = (float)(m_lastUpdateMS % 1000) / 1000 * mmr;
                 float rr2 = (float)((m_lastUpdateMS + 500) % 1000) / 1000 * mmr;
                 Eng.m_renderMgr.m_hud.addDrawCircle(lgx1, lgy1, rr1, Col4.White, 1, 16);
@@ -1416,16 +1415,16 @@ namespace Game
                     case 4: // Ceres gets the asteroid belt
                         if (m_renderFeature.Contains("ceres_colony"))
                         {
-                            float fname1 = r * 1000;
-                            float at = ((float)(m_lastUpdateMS % (fname1)) / (float)(fname1)) * mut.PI * 2;
+                            float period = r * 1000;
+                            float at = (m_lastUpdateMS % period) / period * mut.PI * 2;
                             float bx = mut.cos(at) * r + cx;
                             float by = mut.sin(at) * r + cy;
                             Eng.m_renderMgr.m_hud.addFillCircle(bx, by, x * 0.5f, Col4.White, 6);
                         }
                         if (m_renderFeature.Contains("stanford_torus"))
                         {
-                            float sr = r * 1000;
-                            float sth = ((float)(m_lastUpdateMS % (sr)) / (float)(sr)) * mut.PI * 2 + mut.PI * 1.25f;
+                            float period = r * 1000;
+                            float sth = (m_lastUpdateMS % period) / period * mut.PI * 2 + mut.PI * 1.25f;
                             float sx = mut.cos(sth) * r + cx;
                             float sy = mut.sin(sth) * r + cy;
                             Eng.m_renderMgr.m_hud.addFillRect(new Rect(sx, sy - x * 0.5f, x * 1.1f, x), Col4.White);
@@ -1572,7 +1571,7 @@ namespace Game
             m_click = Eng.m_renderMgr.m_textureMgr.get("gacl/images/ui/Click.png");
 
             // Controls
-            buidViewControls();
+            buildViewControls();
             buildShipButtons();
             buildEventButtons();
             buildPostPhysicalButtons();
@@ -1605,7 +1604,7 @@ namespace Game
             corpus.add("m_totalMoney", m_totalMoney);
             corpus.add("m_playTime", m_playTime);
             corpus.add("m_ppi", m_ppi);
-            corpus.add("m_lastAssend", m_lastAssend);
+            corpus.add("m_lastAssend", m_lastAscend); // the key keeps the spelling that saved games hold
             corpus.add("m_adBonusTime", m_adBonusTime);
             corpus.add("m_shipCounts", m_shipCounts);
             corpus.add("m_eventPurchased", m_eventPurchased);
@@ -1633,7 +1632,7 @@ namespace Game
             m_totalMoney = corpus.readDouble("m_totalMoney");
             m_playTime = corpus.readLong("m_playTime");
             m_ppi = corpus.readDouble("m_ppi");
-            m_lastAssend = corpus.readLong("m_lastAssend");
+            m_lastAscend = corpus.readLong("m_lastAssend");
             m_adBonusTime = corpus.readLong("m_adBonusTime");
             // Exactly one count is read per ship in the current table.
             for (int t = 0; t < m_shipCounts.Length; t++)
@@ -2321,13 +2320,13 @@ namespace Game
             {
                 m_playTime = 0;
                 m_ppi = 0;
-                m_lastAssend = -1;
+                m_lastAscend = -1;
             }
             else
             {
                 // Must come before m_newPpi is cleared below.
                 m_ppi += m_newPpi;
-                m_lastAssend = m_playTime;
+                m_lastAscend = m_playTime;
             }
             m_newPpi = 0;
             m_ppiBonus = c_basePPIBonus;

@@ -40,7 +40,7 @@ namespace Platform
             return File.Exists(path) ? File.ReadAllText(path) : null;
         }
 
-        public static void OpenWebPag(string url)
+        public static void OpenWebPage(string url)
         {
             ClusterDroid.m_engContext.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)));
         }
