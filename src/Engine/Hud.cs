@@ -232,10 +232,10 @@ namespace Engine
             }
         }
 
-        public void immDrawCircle(float ex, float ey, float r, Col4 col, float w, int sides)
+        public void immDrawCircle(float cx, float cy, float r, Col4 col, float w, int sides)
         {
             startColorDraw(hudDrawEnum.triangle);
-            addDrawCircle(ex, ey, r, col, w, sides);
+            addDrawCircle(cx, cy, r, col, w, sides);
             renderColorList();
         }
 
@@ -351,19 +351,19 @@ namespace Engine
             return oy + ly * cv + lx * sv;
         }
 
-        public void immFillCircle(float ex, float ey, float r, int sides, Col4 col)
+        public void immFillCircle(float cx, float cy, float r, int sides, Col4 col)
         {
             startColorDraw(hudDrawEnum.triangle);
-            addFillCircle(ex, ey, r, col, sides);
+            addFillCircle(cx, cy, r, col, sides);
             renderColorList();
         }
 
-        public void addFillCircle(float ex, float ey, float r, Col4 col, int sides)
+        public void addFillCircle(float cx, float cy, float r, Col4 col, int sides)
         {
             float angStep = ((float)Math.PI * 2.0f) / (float)sides;
             int bi = m_posVec.length / 3;
 
-            m_posVec.push3(ex, ey, c_hudDepth);
+            m_posVec.push3(cx, cy, c_hudDepth);
             m_colorVec.push4(col.R, col.G, col.B, col.A);
 
             for (int i = 0; i < sides; i++)
@@ -372,7 +372,7 @@ namespace Engine
                 float c = (float)Math.Cos(ang);
                 float s = (float)Math.Sin(ang);
 
-                m_posVec.push3(ex + r * c, ey + r * s, c_hudDepth);
+                m_posVec.push3(cx + r * c, cy + r * s, c_hudDepth);
                 m_colorVec.push4(col.R, col.G, col.B, col.A);
 
                 // Fan from the center vertex (0). The modulo makes the last triangle close on rim
@@ -702,14 +702,14 @@ namespace Engine
         }
 
         /// <summary>
-        /// sin is the base vertex; each offset is added to it and cast to ushort, so any total over
-        /// 65535 wraps around.
+        /// baseIndex is the base vertex; each offset is added to it and cast to ushort, so any total
+        /// over 65535 wraps around.
         /// </summary>
-        public void addIndex(int sin, params int[] indList)
+        public void addIndex(int baseIndex, params int[] indList)
         {
             foreach (int i in indList)
             {
-                m_indVec.push((ushort)(sin+i));
+                m_indVec.push((ushort)(baseIndex+i));
             }
         }
 

@@ -3,7 +3,7 @@ using OpenTK.Input;
 
 namespace Engine
 {
-    /// keyElent
+    /// keyEvent
     /// Object for holding key action events.  Can hold three types of events: down, up, and press.
     /// keyCode is the OpenTK.Key designation for keys that can only be pressed once and may be held down.  
     /// Example keys are backspace, escape, delete, F1, F2, etc.

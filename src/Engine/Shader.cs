@@ -64,8 +64,8 @@ namespace Engine
 		string m_fragShaderSource;
 
 		int m_shaderProgram;
-		int m_vertProgram;
-		int m_fragProgram;
+		int m_vertShader;
+		int m_fragShader;
 		bool m_validProgram;
 		public List<UniformVarBase> m_uniformVariables;
 		public List<AttributeVar> m_attributeVariables;
@@ -90,21 +90,21 @@ namespace Engine
 			m_shaderProgram = GL.CreateProgram ();
 			// On compile failure the shaders and program are deleted and m_validProgram false, so
 			// every later step is skipped and FinalizeShader throws.
-			if (!CompileShader (ShaderType.VertexShader, m_vertShaderSource, out m_vertProgram)) {
+			if (!CompileShader (ShaderType.VertexShader, m_vertShaderSource, out m_vertShader)) {
 				System.Console.WriteLine ("Failed to compile vertex shader");
 				GL.DeleteProgram (m_shaderProgram);
 				m_validProgram = false;
 				return;
 			}
-			if (!CompileShader (ShaderType.FragmentShader, m_fragShaderSource, out m_fragProgram)) {
+			if (!CompileShader (ShaderType.FragmentShader, m_fragShaderSource, out m_fragShader)) {
 				System.Console.WriteLine ("Failed to compile fragment shader");
-				GL.DeleteShader (m_vertProgram);
+				GL.DeleteShader (m_vertShader);
 				GL.DeleteProgram (m_shaderProgram);
 				m_validProgram = false;
 				return;
 			}
-			GL.AttachShader (m_shaderProgram, m_vertProgram);
-			GL.AttachShader (m_shaderProgram, m_fragProgram);
+			GL.AttachShader (m_shaderProgram, m_vertShader);
+			GL.AttachShader (m_shaderProgram, m_fragShader);
 		}
 		public void AddUniformVariable(UniformVarBase u)
 		{
@@ -153,11 +153,11 @@ namespace Engine
 			}
 			if (!LinkProgram (m_shaderProgram)) {
 				System.Console.WriteLine ("Failed to link program: {0:x}", m_shaderProgram);
-				if (m_vertProgram != 0) {
-					GL.DeleteShader (m_vertProgram);
+				if (m_vertShader != 0) {
+					GL.DeleteShader (m_vertShader);
 				}
-				if (m_fragProgram != 0) {
-					GL.DeleteShader (m_fragProgram);
+				if (m_fragShader != 0) {
+					GL.DeleteShader (m_fragShader);
 				}
 				if (m_shaderProgram != 0) {
 					GL.DeleteProgram (m_shaderProgram);
@@ -173,10 +173,10 @@ namespace Engine
 				return;
 			}
 			for (int i = 0; i < m_uniformVariables.Count; i++) {
-				string nam = m_uniformVariables [i].m_uniformName;
-				int loc = GL.GetUniformLocation (m_shaderProgram, nam);
+				string name = m_uniformVariables [i].m_uniformName;
+				int loc = GL.GetUniformLocation (m_shaderProgram, name);
 				m_uniformVariables [i].setUniformLoc (loc);
-				System.Console.WriteLine ("Uniform {0} {1}", loc, nam);
+				System.Console.WriteLine ("Uniform {0} {1}", loc, name);
 				// A name the linked program lacks, including one optimised out as unused, marks
 				// the whole shader invalid.
 				if (loc == -1) {
@@ -189,13 +189,13 @@ namespace Engine
 			if (!m_validProgram) {
 				return;
 			}
-			if (m_vertProgram != 0) {
-				GL.DetachShader (m_shaderProgram, m_vertProgram);
-				GL.DeleteShader (m_vertProgram);
+			if (m_vertShader != 0) {
+				GL.DetachShader (m_shaderProgram, m_vertShader);
+				GL.DeleteShader (m_vertShader);
 			}
-			if (m_fragProgram != 0) {
-				GL.DetachShader (m_shaderProgram, m_fragProgram);
-				GL.DeleteShader (m_fragProgram);
+			if (m_fragShader != 0) {
+				GL.DetachShader (m_shaderProgram, m_fragShader);
+				GL.DeleteShader (m_fragShader);
 			}
 		}		
 		static bool CompileShader (ShaderType type, string src, out int shader)
