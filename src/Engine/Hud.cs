@@ -136,7 +136,7 @@ namespace Engine
 
             GL.BindBuffer(BufferTarget.ElementArrayBuffer, m_indexBuffer);
             // The count is the number of indices, not vertices.
-            GL.DrawElements(PrimitiveType.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
+            GL.DrawElements(PrimitiveType.Triangles, m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
 
             GL.Disable(EnableCap.Blend);
             GL.Enable(EnableCap.DepthTest);
@@ -526,35 +526,33 @@ namespace Engine
             int iw, int ih, int tax, int tay, int tbx, int tby)
         {
             int bi = m_posVec.length / 3;
-            int ww = (int)w;
-            int hh = (int)h;
 
             switch (anchor)
             {
                 case anchorEnum.topRight:
-                    x -= ww;
+                    x -= w;
                     break;
                 case anchorEnum.bottomLeft:
-                    y += hh;
+                    y += h;
                     break;
                 case anchorEnum.bottomRight:
-                    x -= ww;
-                    y += hh;
+                    x -= w;
+                    y += h;
                     break;
                 case anchorEnum.center:
-                    x -= ww / 2;
-                    y -= hh / 2;
+                    x -= w / 2;
+                    y -= h / 2;
                     break;
                 case anchorEnum.topCenter:
-                    x -= ww / 2;
+                    x -= w / 2;
                     break;
                 case anchorEnum.topLeft:
                 default:
                     break;
             }
 
-            int xx = x + ww;
-            int yy = y + hh;
+            int xx = x + w;
+            int yy = y + h;
 
             // Vertex order: bottom-left, bottom-right, top-right, top-left. Texture v is 1 at the
             // bottom.
@@ -754,7 +752,7 @@ namespace Engine
 
             GL.BindBuffer(BufferTarget.ElementArrayBuffer, m_indexBuffer);
 
-            GL.DrawElements(PrimitiveType.Triangles, (int)m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
+            GL.DrawElements(PrimitiveType.Triangles, m_indVec.length, DrawElementsType.UnsignedShort, IntPtr.Zero);
 
             GL.Disable(EnableCap.Blend);
             GL.Enable(EnableCap.DepthTest);

@@ -182,7 +182,7 @@ namespace Engine
         {
             // Reads the tracked down-state of both shift keys, so it depends on key-down and
             // key-up events having been delivered for them.
-            return (m_keyDown[(int)Key.LShift] || m_keyDown[(int)Key.RShift] ? true : false);
+            return m_keyDown[(int)Key.LShift] || m_keyDown[(int)Key.RShift];
         }
 
         public void handleMouseDown(mouseButtonEnum mbe, int x, int y)

@@ -14,7 +14,7 @@ namespace Engine
             base.set();
             // A GLSL bool uniform is set through the integer form of glUniform, so true goes as 1
             // and false as 0.
-            GL.Uniform1(m_uniformLoc, v ? (int)1 : (int)0);
+            GL.Uniform1(m_uniformLoc, v ? 1 : 0);
         }
     }
 

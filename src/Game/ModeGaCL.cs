@@ -480,7 +480,7 @@ namespace Game
             cb.setText(Col4.White, Col4.Black, m_medFont, "Hard reset");
             cb.addText("Hard reset completely resets your game", m_medFont, Col4.White, Col4.White, pb_width * 1.1f, (float)m_medFont.fontHeight * 0.25f, TextAlign.left);
             m_settingButtons.addControl(cb);
-            pb_y += (float)pb_height * 1.25f;
+            pb_y += pb_height * 1.25f;
 
             cb = new CntlButton(dalreVan, pb_x, pb_y, pb_width, pb_width, Col4.White, Col4.Null, Col4.Null);
             cb.setTexture(m_logo);
@@ -668,7 +668,6 @@ namespace Game
             float cy = c_statHeight + (m_viewButtonY) / 2;
 
             float imageSize = squareSize * 0.2f;
-            float imageSize2 = imageSize;
 
             Eng.m_renderMgr.m_hud.startColorDraw(hudDrawEnum.triangle); // For path
             if (m_renderFeature.Contains("nasa"))
@@ -725,7 +724,7 @@ namespace Game
             // below must come after this flush, or the batched shapes would cover them.
             Eng.m_renderMgr.m_hud.renderColorList();
 
-            Eng.m_renderMgr.m_hud.immDrawTexture(anchorEnum.center, cx, cy, imageSize, imageSize2, Col4.White, m_earth);
+            Eng.m_renderMgr.m_hud.immDrawTexture(anchorEnum.center, cx, cy, imageSize, imageSize, Col4.White, m_earth);
             Eng.m_renderMgr.m_hud.immDrawTexture(anchorEnum.center, mcx, mcy, theta, mmr * 2, mmr * 2, Col4.White, m_moon);
             if (m_renderFeature.Contains("earth_tele"))
             {
@@ -1876,10 +1875,10 @@ namespace Game
 
         void renderTitle()
         {
-            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, (int)Eng.m_viewportWidth / 2, 0, m_titleFont, Col4.White, "Galactic Clicker");
-            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, (int)Eng.m_viewportWidth / 2, m_titleFont.fontHeight, m_smallFont, Col4.White, "DalraRo");
+            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, Eng.m_viewportWidth / 2, 0, m_titleFont, Col4.White, "Galactic Clicker");
+            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, Eng.m_viewportWidth / 2, m_titleFont.fontHeight, m_smallFont, Col4.White, "DalraRo");
             string moneyStr = "$" + bigNumStr(m_curMoney);
-            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, (int)Eng.m_viewportWidth / 2, c_statHeight + m_smallFont.fontHeight * 1.5f, m_titleFont, Col4.White, moneyStr);
+            Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, Eng.m_viewportWidth / 2, c_statHeight + m_smallFont.fontHeight * 1.5f, m_titleFont, Col4.White, moneyStr);
 
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.left, c_xIndent, c_statHeight + m_smallFont.fontHeight * 0.25f, m_smallFont, Col4.White, "Year");
             // One game year passes every 60 s of play. For example, 150000 ms of play shows Jun
@@ -1898,7 +1897,7 @@ namespace Game
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.left, c_xIndent, c_statHeight + m_smallFont.fontHeight * 1.25f, m_smallFont, Col4.White, c_months[mo] + " " + yearName);
 
             int w = c_statHeight - 8;
-            int rx = (int)Eng.m_viewportWidth - w - c_xIndent;
+            int rx = Eng.m_viewportWidth - w - c_xIndent;
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.right, rx, c_statHeight + m_smallFont.fontHeight * 0.25f, m_smallFont, Col4.White, "PPI (+" + String.Format("{0:.#}", m_ppiBonus) + "%)");
             string ppi = bigNumStr(m_ppi);
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.right, rx, c_statHeight + m_smallFont.fontHeight * 1.25f, m_smallFont, Col4.White, ppi);
@@ -1907,8 +1906,8 @@ namespace Game
             if (!m_renderFeature.Contains("end_game"))
             {
                 // The stage counter is hidden at the end of the game.
-                string ps2 = "Stage: " + (c_stage)m_curStage + " (" + m_numPurchasedEvents[(int)m_curStage] + " / " + m_numEvents[(int)m_curStage] + ")";
-                Eng.m_renderMgr.m_textMgr.drawText(TextAlign.right, (int)Eng.m_viewportWidth - c_xIndent, c_statHeight * 2 + m_smallFont.fontHeight / 2, m_smallFont, Col4.White, ps2);
+                string ps2 = "Stage: " + m_curStage + " (" + m_numPurchasedEvents[(int)m_curStage] + " / " + m_numEvents[(int)m_curStage] + ")";
+                Eng.m_renderMgr.m_textMgr.drawText(TextAlign.right, Eng.m_viewportWidth - c_xIndent, c_statHeight * 2 + m_smallFont.fontHeight / 2, m_smallFont, Col4.White, ps2);
             }
             // For example, 3725000 ms displays as "1h 2m 5s".
             long secs = m_adBonusTime / 1000 % 60;
@@ -1971,11 +1970,10 @@ namespace Game
                 float y = m_clickList[i].my - p * w * 2;
                 float sc = 0.5f * (0.25f + 0.75f * p);
                 float h = w * sc;
-                float hy = w * sc;
                 float al = 1 - 0.8f * p;
                 Col4 c = new Col4(1, 1, 1, al);
 
-                Eng.m_renderMgr.m_hud.immDrawTexture(anchorEnum.center, x, y, h, hy, c, m_click);
+                Eng.m_renderMgr.m_hud.immDrawTexture(anchorEnum.center, x, y, h, h, c, m_click);
             }
         }
 
@@ -2223,7 +2221,7 @@ namespace Game
         {
             m_nextStageEvent = false;
             int p = 0;
-            for (int t = 0; (p < c_numEventButtons) && t < c_eventTable.Length && ((int)(c_eventTable[t].stage) <= (int)(m_curStage)); t++)
+            for (int t = 0; (p < c_numEventButtons) && t < c_eventTable.Length && c_eventTable[t].stage <= m_curStage; t++)
             {
                 if (m_eventPurchased[t])
                 {
