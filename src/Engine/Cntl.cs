@@ -569,7 +569,7 @@ namespace Engine
 	public class CntlList : Cntl
 	{
 		/// <summary>
-		/// Frame width; constructor and render use a literal 2 pixels instead.
+		/// Frame width in pixels.
 		/// </summary>
 		const int c_listFrameThickness = 2;
 		List<string> m_list;
@@ -657,7 +657,7 @@ namespace Engine
 				h = tl * m_lineHeight;
 				if (m_frameCol.valid())
 				{
-					h += 4;
+					h += c_listFrameThickness * 2;
 				}
 				h += m_iy * 2;
 				m_y = m_y - h;
@@ -669,11 +669,11 @@ namespace Engine
 			if (m_frameCol.valid())
 			{
 				m_frameRect = new Rect(m_x, m_y, m_w, m_h);
-				m_innerFrameRect = new Rect(m_x + 2, m_y + 2, m_w - 4, m_h - 4);
-				m_x += 2;
-				m_y += 2;
-				m_w -= 4;
-				m_h -= 4;
+				m_innerFrameRect = new Rect(m_x + c_listFrameThickness, m_y + c_listFrameThickness, m_w - c_listFrameThickness * 2, m_h - c_listFrameThickness * 2);
+				m_x += c_listFrameThickness;
+				m_y += c_listFrameThickness;
+				m_w -= c_listFrameThickness * 2;
+				m_h -= c_listFrameThickness * 2;
 			}
 			m_textWidth = m_w - m_ix * 2;
 			m_textHeight = m_h - m_iy * 2;

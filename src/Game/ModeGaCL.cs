@@ -1697,8 +1697,8 @@ namespace Game
 
             // Count the events of each stage and find the last one
             c_stage lastStage = c_stage.earth;
-            m_finalEventInStage = new int[4];
-            m_numEvents = new int[4];
+            m_finalEventInStage = new int[(int)c_stage.numStages];
+            m_numEvents = new int[(int)c_stage.numStages];
             // The table must list each stage's events together and in stage order. A change of
             // stage marks t - 1 as the last event of the stage before.
             for (int t = 0; t < c_eventTable.Length; t++)
@@ -1713,7 +1713,7 @@ namespace Game
             }
             // The last stage has no following stage to close it, so its final event is set
             // explicitly.
-            m_finalEventInStage[3] = c_eventTable.Length - 1;
+            m_finalEventInStage[(int)c_stage.galaxy] = c_eventTable.Length - 1;
         }
 
         /// <summary>
@@ -1724,8 +1724,7 @@ namespace Game
         {
             long timeScale = 1;
             DateTime now = DateTime.Now;
-            // DateTime ticks are 100 ns, so dividing by 10000 gives milliseconds.
-            long nowMS = now.Ticks / 10000;
+            long nowMS = now.Ticks / TimeSpan.TicksPerMillisecond;
             long deltaMS = nowMS - m_lastUpdateMS;
             m_playTime += deltaMS * timeScale;
             m_writeTime -= deltaMS;
@@ -2125,7 +2124,7 @@ namespace Game
         /// </summary>
         void calculateDPS(int sid)
         {
-            // Step 1: Level multiplier upgrade
+            // Level multiplier upgrade
             m_shipLevelMult[sid] = 1;
             int t;
             // Row sid*2 holds the count needed for each level and row sid*2+1 holds that level's
@@ -2309,7 +2308,7 @@ namespace Game
             m_eventPurchased = new bool[c_eventTable.Length];
             m_renderFeature = new HashSet<string>();
             DateTime now = DateTime.Now;
-            m_lastUpdateMS = now.Ticks / 10000;
+            m_lastUpdateMS = now.Ticks / TimeSpan.TicksPerMillisecond;
             // Each run starts with exactly enough money for one Scout.
             m_curMoney = c_shipTable[0].baseCost;
             m_totalMoney = m_curMoney;
@@ -2329,9 +2328,9 @@ namespace Game
             m_newPpi = 0;
             m_ppiBonus = c_basePPIBonus;
 
-            m_curStage = 0; // Earth
+            m_curStage = c_stage.earth;
             m_totalEventsPurchased = 0;
-            m_numPurchasedEvents = new int[4];
+            m_numPurchasedEvents = new int[(int)c_stage.numStages];
             for (int t = 0; t < m_numEvents.Length; t++)
                 m_numPurchasedEvents[t] = 0;
             // Returns the batch size to 1. This also refreshes the costs, which depend on the new

@@ -78,7 +78,7 @@ namespace OpenTK.Platform.Android
 
         void touch(MotionEventActions action, int x, int y)
         {
-            long now = DateTime.Now.Ticks / 10000;
+            long now = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             DispatchTouchEvent(MotionEvent.Obtain(now, now, action, x, y, 0));
         }
 
