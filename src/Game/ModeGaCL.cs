@@ -440,15 +440,15 @@ namespace Game
         void buildPostPhysicalButtons()
         {
             m_ppButtons = new CntlGroup();
-            float geab_w, geab_h;
-            geab_w = Eng.m_viewportWidth * 0.8f;
-            geab_h = m_smallFont.fontHeight * 17;
-            float geab_l = Eng.m_viewportWidth * 0.1f;
-            float geab_t = c_statHeight* 3;
+            float box_w, box_h;
+            box_w = Eng.m_viewportWidth * 0.8f;
+            box_h = m_smallFont.fontHeight * 17;
+            float box_l = Eng.m_viewportWidth * 0.1f;
+            float box_t = c_statHeight* 3;
             float pb_width = m_medFont.fontHeight * 4;
             float pb_height = m_medFont.fontHeight *1.5f;
-            float pb_x = geab_l + geab_w - pb_width - c_yIndent;
-            float pb_y = geab_t + geab_h - pb_height * 2.2f;
+            float pb_x = box_l + box_w - pb_width - c_yIndent;
+            float pb_y = box_t + box_h - pb_height * 2.2f;
             CntlButton cb;
            
             cb = new CntlButton(ascendResponse, pb_x, pb_y, pb_width, pb_height, Col4.Null, Col4.White, Col4.White);
@@ -468,14 +468,14 @@ namespace Game
         {
             m_settingButtons = new CntlGroup();
             CntlButton cb;
-            float geab_w;
-            geab_w = Eng.m_viewportWidth * 0.8f;
-            float geab_l = Eng.m_viewportWidth * 0.1f;
-            float geab_t = c_statHeight * 3;
+            float box_w;
+            box_w = Eng.m_viewportWidth * 0.8f;
+            float box_l = Eng.m_viewportWidth * 0.1f;
+            float box_t = c_statHeight * 3;
             float pb_width = m_medFont.fontHeight * 3.5f;
             float pb_height = m_medFont.fontHeight * 1.5f;
-            float pb_x = geab_l + m_smallFont.fontHeight * 0.5f;
-            float pb_y = geab_t + m_smallFont.fontHeight * 3;
+            float pb_x = box_l + m_smallFont.fontHeight * 0.5f;
+            float pb_y = box_t + m_smallFont.fontHeight * 3;
             cb = new CntlButton(hardResetAction, pb_x, pb_y, pb_width, pb_height, Col4.Null, Col4.Null, Col4.White);
             cb.setText(Col4.White, Col4.Black, m_medFont, "Hard reset");
             cb.addText("Hard reset completely resets your game", m_medFont, Col4.White, Col4.White, pb_width * 1.1f, (float)m_medFont.fontHeight * 0.25f, TextAlign.left);
@@ -488,7 +488,7 @@ namespace Game
             m_settingButtons.addControl(cb);
             pb_y += pb_width * 1.25f;
 
-            pb_x = geab_l + geab_w / 2 - pb_width / 2;
+            pb_x = box_l + box_w / 2 - pb_width / 2;
             cb = new CntlButton(exitSettings, pb_x, pb_y, pb_width, pb_height, Col4.Null, Col4.Null, Col4.White);
             cb.setText(Col4.White, Col4.Black, m_medFont, "Exit");
             m_settingButtons.addControl(cb);
@@ -1983,15 +1983,15 @@ namespace Game
         {
             if (!m_ppChoice)
                 return;
-            float geab_w = Eng.m_viewportWidth * 0.8f;
-            float geab_h = m_smallFont.fontHeight * 17;
-            float geab_l = Eng.m_viewportWidth * 0.1f;
-            float geab_t = c_statHeight * 3;
-            Rect rec = new Rect((int)geab_l, (int)geab_t, (int)geab_w, (int)geab_h);
+            float box_w = Eng.m_viewportWidth * 0.8f;
+            float box_h = m_smallFont.fontHeight * 17;
+            float box_l = Eng.m_viewportWidth * 0.1f;
+            float box_t = c_statHeight * 3;
+            Rect rec = new Rect((int)box_l, (int)box_t, (int)box_w, (int)box_h);
             Eng.m_renderMgr.m_hud.immFillRect(rec, Col4.Black);
             Eng.m_renderMgr.m_hud.immDrawThickRect(rec, Col4.White, 3);
             float x = Eng.m_viewportWidth * 0.5f;
-            float y = geab_t;
+            float y = box_t;
             y += m_smallFont.fontHeight / 2;
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, x, y, m_largeFont, Col4.White, "Go Post Physical");
             y += m_largeFont.fontHeight * 1.5f;
@@ -2003,7 +2003,7 @@ namespace Game
             y += m_smallFont.fontHeight;
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, x, y, m_smallFont, Col4.White, "giving you a permanent production bonus");
 
-            float bonusX = geab_l + geab_w * 0.15f;
+            float bonusX = box_l + box_w * 0.15f;
             float bonusY = y + m_largeFont.fontHeight * 1.5f;
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, bonusX, bonusY, m_smallFont, Col4.White, "Current PPI");
             bonusY += m_smallFont.fontHeight;
@@ -2024,15 +2024,15 @@ namespace Game
         {
             if (!m_settingMode)
                 return;
-            float geab_w = Eng.m_viewportWidth * 0.8f;
-            float geab_h = m_medFont.fontHeight * 10.5f;
-            float geab_l = Eng.m_viewportWidth * 0.1f;
-            float geab_t = c_statHeight * 3;
-            Rect rec = new Rect((int)geab_l, (int)geab_t, (int)geab_w, (int)geab_h);
+            float box_w = Eng.m_viewportWidth * 0.8f;
+            float box_h = m_medFont.fontHeight * 10.5f;
+            float box_l = Eng.m_viewportWidth * 0.1f;
+            float box_t = c_statHeight * 3;
+            Rect rec = new Rect((int)box_l, (int)box_t, (int)box_w, (int)box_h);
             Eng.m_renderMgr.m_hud.immFillRect(rec, Col4.Black);
             Eng.m_renderMgr.m_hud.immDrawThickRect(rec, Col4.White, 3);
             float x = Eng.m_viewportWidth * 0.5f;
-            float y = geab_t;
+            float y = box_t;
             y += m_smallFont.fontHeight / 2;
             Eng.m_renderMgr.m_textMgr.drawText(TextAlign.center, x, y, m_largeFont, Col4.White, "Settings");
             y += m_largeFont.fontHeight * 1.5f;
